@@ -1,0 +1,11 @@
+using Torvimex.T4RDock.Mui;
+
+namespace Torvimex.T4RDock.Mui
+{
+	/// <summary>
+	/// Provides a placeholder class for MUI hack implementation.
+	/// </summary>
+	public class MuiHack
+	{
+	}
+}
