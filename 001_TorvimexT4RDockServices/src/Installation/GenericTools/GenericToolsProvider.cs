@@ -173,6 +173,7 @@ namespace Torvimex.T4RDock.Services.Installation.GenericTools
                     this.AddinName = tool.AddinName;
                     this.RestartAfterInstallRequired = tool.RestartAfterInstallRequired;
                     this.LicenseNameTranslationKey = tool.LicenseNameTranslationKey;
+                    this.Copyright = tool.Copyright;
                 }
 
                 return isToolGeneric;
