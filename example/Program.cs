@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Torvimex.T4RDock.Models.Constants;
+using Torvimex.T4RDock.Mui;
 using Torvimex.T4RDock.Services.Installation.GenericTools;
 
 namespace Torvimex.T4RDock.Example
@@ -34,6 +35,7 @@ namespace Torvimex.T4RDock.Example
             provider.CreateAppIdTxtFile(dllPath);
             Console.WriteLine("Folder: " + dllPath);
             Console.WriteLine("ComponentGuid: " + provider.ComponentGuid);
+            Console.WriteLine("Licence: " + MuiHelper.TranslateText(provider.LicenseNameTranslationKey, provider.LicenseNameTranslationKey));
             return 0;
         }
     }
