@@ -187,8 +187,10 @@ namespace Torvimex.T4RDock.Services.Installation
                     registryKey = Ac.Dock.AppRemover.Model.RegistyConstants.PathToKeys + @"\" + key;
                     try
                     {
-                        if (baseRegister.OpenSubKey(registryKey) != null)
+                        var existingKey = baseRegister.OpenSubKey(registryKey);
+                        if (existingKey != null)
                         {
+                            existingKey.Close();
                             baseRegister.DeleteSubKeyTree(registryKey);
                             CommonMemLog.WriteLine(@".DeleteRegistryInformation() deleted key '" + registryKey + @"'.");
                         }
@@ -220,7 +222,9 @@ namespace Torvimex.T4RDock.Services.Installation
                     {
                         path = Path.Combine(path, usedRootKey);
                         var openedKey = baseRegister.OpenSubKey(path, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
-                        if (openedKey != null && openedKey.SubKeyCount == 0)
+                        var isEmptyKey = openedKey != null && openedKey.SubKeyCount == 0;
+                        openedKey?.Close();
+                        if (isEmptyKey)
                         {
                             try
                             {

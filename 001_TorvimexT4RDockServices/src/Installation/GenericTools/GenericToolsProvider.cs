@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security;
 using System.Xml;
 
 namespace Torvimex.T4RDock.Services.Installation.GenericTools
@@ -202,13 +203,13 @@ namespace Torvimex.T4RDock.Services.Installation.GenericTools
                 using (var sw = new StreamWriter(fullFilePath, true))
                 {
                     sw.WriteLine($@"<?xml version=""1.0""?>");
-                    sw.WriteLine($@"<Package Title=""{_appShortName}"" VersionMinor=""15"" VersionBuild=""11026"">");
+                    sw.WriteLine($@"<Package Title=""{SecurityElement.Escape(_appShortName)}"" VersionMinor=""15"" VersionBuild=""11026"">");
                     // VersionMajor is the Revit year without its first two characters, e.g. "2023"
                     // becomes "23"; _revitVersion needs at least two characters.
-                    sw.WriteLine($@"  <Definition Id=""{PackageGuid}"" Owner=""PELRELIA"" Solution=""Tools 4 Revit"" Name=""{_appName}"" VersionMajor=""{_revitVersion.Substring(2)}"" />");
+                    sw.WriteLine($@"  <Definition Id=""{PackageGuid}"" Owner=""PELRELIA"" Solution=""Tools 4 Revit"" Name=""{SecurityElement.Escape(_appName)}"" VersionMajor=""{_revitVersion.Substring(2)}"" />");
                     sw.WriteLine($@"  <Parameters>");
                     sw.WriteLine($@"    <Parameter Key=""ContactSupportEmail"" Value=""support@dockvendor.example"" />");
-                    sw.WriteLine($@"    <Parameter Key=""CopyrightLabel"" Value=""{Copyright}"" />");
+                    sw.WriteLine($@"    <Parameter Key=""CopyrightLabel"" Value=""{SecurityElement.Escape(Copyright)}"" />");
                     sw.WriteLine($@"    <Parameter Key=""ContactResellersUrl"" Value=""www.dockvendor.example"" />");
                     sw.WriteLine($@"    <Parameter Key=""tools4RevitLogo"" Value=""False"" />");
                     sw.WriteLine($@"    <Parameter Key=""ContactWebUrl"" Value=""www.dockvendor.example"" />");
@@ -217,15 +218,15 @@ namespace Torvimex.T4RDock.Services.Installation.GenericTools
                     sw.WriteLine($@"    <Parameter Key=""ContactEmail"" Value=""info@dockvendor.example"" />");
                     sw.WriteLine($@"  </Parameters>");
                     sw.WriteLine($@"  <Components>");
-                    sw.WriteLine($@"    <Component Title=""{_appShortName}"" VersionMinor=""15"" VersionBuild=""11026"">");
-                    sw.WriteLine($@"      <Definition Id=""{ComponentGuid}"" Name=""{_appName}"" VersionMajor=""{_revitVersion.Substring(2)}"" />");
+                    sw.WriteLine($@"    <Component Title=""{SecurityElement.Escape(_appShortName)}"" VersionMinor=""15"" VersionBuild=""11026"">");
+                    sw.WriteLine($@"      <Definition Id=""{ComponentGuid}"" Name=""{SecurityElement.Escape(_appName)}"" VersionMajor=""{_revitVersion.Substring(2)}"" />");
                     sw.WriteLine($@"      <Parameters>");
                     sw.WriteLine($@"        <Parameter Key=""RibbonTabName"" Value=""Not In Use"" />");
-                    sw.WriteLine($@"        <Parameter Key=""AppShortName"" Value=""{_appShortName}"" />");
+                    sw.WriteLine($@"        <Parameter Key=""AppShortName"" Value=""{SecurityElement.Escape(_appShortName)}"" />");
                     sw.WriteLine($@"        <Parameter Key=""AppGuid"" Value=""{AppGuid}"" />");
                     sw.WriteLine($@"        <Parameter Key=""DocableMenuClass"" Value="""" />");
-                    sw.WriteLine($@"        <Parameter Key=""ClassName"" Value=""{_className}"" />");
-                    sw.WriteLine($@"        <Parameter Key=""Assembly"" Value=""{_assemblyName}"" />");
+                    sw.WriteLine($@"        <Parameter Key=""ClassName"" Value=""{SecurityElement.Escape(_className)}"" />");
+                    sw.WriteLine($@"        <Parameter Key=""Assembly"" Value=""{SecurityElement.Escape(_assemblyName)}"" />");
                     sw.WriteLine($@"        <Parameter Key=""DocableIcon"" Value="""" />");
                     sw.WriteLine($@"        <Parameter Key=""Status"" Value=""Release{_revitVersion}"" />");
                     sw.WriteLine($@"      </Parameters>");
