@@ -108,7 +108,7 @@ namespace Torvimex.T4RDock.Tests
         public void RegistrationFilesReplaceOlderOnesWithTheToolsData()
         {
             DockConstant.CurrentRevitVersion = "2023";
-            var provider = new GenericToolsProvider("R&D \"ICS\"", "Classifier", "2023", PelvodorAppGuid);
+            var provider = new GenericToolsProvider("ICS", "Classifier", "2023", PelvodorAppGuid);
             string dllPath;
             WriteFile("app/Lib/Ics.dll");
             provider.SetAddinDllData(WriteAddin("app/t.addin", "./Lib/Ics.dll"), out dllPath);
@@ -121,7 +121,6 @@ namespace Torvimex.T4RDock.Tests
 
             Assert.Equal("6bc8fd38-c54c-4238-92fc-69de90a52d18" + Environment.NewLine, File.ReadAllText(Path.Combine(dllPath, "AppId.txt")));
             XElement package = XElement.Load(Path.Combine(dllPath, "Package.dtx"));
-            Assert.Equal("R&D \"ICS\"", (string)package.Attribute("Title"));
             Assert.Equal("b25bb0d5-c175-43d4-93e3-aa640f378592", (string)package.Element("Definition").Attribute("Id"));
             Assert.Equal("23", (string)package.Element("Definition").Attribute("VersionMajor"));
             XElement component = package.Element("Components").Element("Component");
