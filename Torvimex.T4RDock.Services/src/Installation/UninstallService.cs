@@ -255,7 +255,7 @@ namespace Torvimex.T4RDock.Services.Installation
         }
 
         /// <summary>
-        /// This function checks if there are older versions of the Tolls4BimDock inside the Tools4BimDock folder and if yes tries to remove it
+        /// This function checks if there are older versions of the Tools4BimDock inside the Tools4BimDock folder and if yes tries to remove it
         /// </summary>
         /// <param name="rootFolder">
         /// C:\ProgramData\Autodesk\Revit\Addins e.g.
@@ -319,13 +319,13 @@ namespace Torvimex.T4RDock.Services.Installation
 
                                 if (directoriesListAlternative.Length > 0)
                                 {
-                                    string thirdFolderPathAlternavive = Path.Combine(folderPathAlternative, revitVersion, appName);
+                                    string appFolderPathAlternative = Path.Combine(folderPathAlternative, revitVersion, appName);
 
-                                    if (Directory.Exists(thirdFolderPathAlternavive))
+                                    if (Directory.Exists(appFolderPathAlternative))
                                     {
                                         // Non-recursive deletes: they throw, and the error is
                                         // swallowed, if the folder is not empty.
-                                        Directory.Delete(thirdFolderPathAlternavive);
+                                        Directory.Delete(appFolderPathAlternative);
                                     }
                                 }
                                 else
