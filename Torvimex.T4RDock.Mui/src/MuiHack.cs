@@ -1,5 +1,3 @@
-using Torvimex.T4RDock.Mui;
-
 namespace Torvimex.T4RDock.Mui
 {
 	/// <summary>

@@ -250,7 +250,6 @@ namespace Torvimex.T4RDock.Services.Installation.GenericTools
             {
                 using (var sw = new StreamWriter(fullFilePath, true))
                 {
-                    sw.Write(string.Empty);
                     sw.WriteLine(this.ComponentGuid);
                 }
             }
